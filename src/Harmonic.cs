@@ -813,7 +813,7 @@ public class Harmonic: MonoBehaviour
 		}
 
 		if (Input.GetKey (KeyCode.LeftArrow)) {
-			scrollSpeed = -0.05f;
+			scrollSpeed = -0.5f;
 		}
 		if (Input.GetKey (KeyCode.RightArrow)) {
 			scrollSpeed = 0.5f;
