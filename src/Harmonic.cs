@@ -136,7 +136,7 @@ public class Harmonic: MonoBehaviour
         bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
         bannerView.OnAdLoaded += HandleAdLoaded;
         bannerView.OnAdFailedToLoad += HandleAdFailedToLoad;
-        bannerView.OnAdLoaded += HandleAdOpened;
+        bannerView.OnAdOpening += HandleAdOpened;
         bannerView.OnAdClosed += HandleAdClosed;
         bannerView.OnAdLeavingApplication += HandleAdLeftApplication;
         bannerView.LoadAd(createAdRequest());
@@ -145,6 +145,10 @@ public class Harmonic: MonoBehaviour
     void RequestInterstitial()
     {
         string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
         interstitial.OnAdLoaded += HandleInterstitialLoaded;
         interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -431,7 +435,7 @@ public class Harmonic: MonoBehaviour
 		
 		shape.GetComponent<Animator> ().enabled = false;
 
-		int indZero = Random.Range(0, warnSectors.Length - 1);
+		int indZero = Random.Range(0, warnSectors.Length);
 		warnSectors [indZero].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [indZero].GetComponent<SpriteRenderer> ().color.r, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.g, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.b, 0.005f);
 
 		speed = -3.6f;
@@ -725,7 +729,7 @@ public class Harmonic: MonoBehaviour
 		backMat.color = backColors[0];
 		buttonMat.color = buttonColors [0];
 		shapeMat.color = shapeColors [0];
-		textMat.color = shapeColors [0];
+		textMat.color = buttonColors [0];
 		textDarkMat.color = backColors[0];
 		Camera.main.GetComponent<Camera>().backgroundColor = backColors[0];
 
@@ -788,7 +792,7 @@ public class Harmonic: MonoBehaviour
 				}
 			} else {
 				if (hero.transform.localPosition.y > -9f) {
-					time += Time.fixedDeltaTime;
+					time += Time.deltaTime;
 					if (Bambarda (sectors [0].transform)) {
 						AngelTarget (sectors [0].transform);
 					} else if (Bambarda (sectors [1].transform)) {
@@ -837,7 +841,7 @@ public class Harmonic: MonoBehaviour
 			}
 		}
 
-		if (Input.touchSupported) {
+		if (Input.touchSupported && Input.touchCount > 0) {
 			if (Input.GetTouch (0).phase == TouchPhase.Began) {
 				scrollSpeed = 0;
 				if (cam.GetComponent<Camera> ().orthographicSize == 5) {
@@ -867,7 +871,7 @@ public class Harmonic: MonoBehaviour
 				}
 			}
 		}
-		if (Input.touchSupported) {
+		if (Input.touchSupported && Input.touchCount > 0) {
 			if (Input.GetTouch (0).phase == TouchPhase.Moved || Input.GetTouch (0).phase == TouchPhase.Stationary) {
 				touchX = Input.GetTouch (0).position.x;
 			} else {
@@ -898,7 +902,7 @@ public class Harmonic: MonoBehaviour
 					warnSectors [i].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [i].GetComponent<SpriteRenderer> ().color.r, warnSectors [i].GetComponent<SpriteRenderer> ().color.g, warnSectors [i].GetComponent<SpriteRenderer> ().color.b, 0);
 				}
 
-				int indZero = Random.Range(0, warnSectors.Length - 1);
+				int indZero = Random.Range(0, warnSectors.Length);
 				warnSectors [indZero].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [indZero].GetComponent<SpriteRenderer> ().color.r, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.g, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.b, 0.005f);
 				coin.localPosition = new Vector2 (0, 20);
 				coin.GetComponent<Animator> ().SetBool ("Anim", false);
@@ -1464,7 +1468,10 @@ public class Harmonic: MonoBehaviour
     {
         if (!toGameAnim && !toMenuAnim && cam.GetComponent<Camera>().orthographicSize == 10)
         {
-            RequestInterstitial();
+            if (PlayerPrefs.GetInt("adsKey") != 321123)
+            {
+                RequestInterstitial();
+            }
             scrollBarTargeting = false;
             scrollSpeed = 0;
             targetScale = 0;

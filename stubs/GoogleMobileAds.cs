@@ -1,5 +1,6 @@
 // Stand-in for the AdMob plug-in, not the ad network: an ad loads as soon as it is asked for, an interstitial
-// or rewarded video "shows" by raising its events, and a banner prints when it is shown or removed.
+// or rewarded video "shows" by raising its events, a banner prints when it is shown or removed, and an interstitial
+// when it is removed.
 using System;
 using UnityEngine;
 
@@ -47,6 +48,7 @@ namespace GoogleMobileAds.Api
 		readonly string adUnitId;
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
@@ -62,6 +64,7 @@ namespace GoogleMobileAds.Api
 
 	public class InterstitialAd
 	{
+		readonly string adUnitId;
 		bool loaded;
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -69,7 +72,10 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-		public InterstitialAd(string adUnitId) { }
+		public InterstitialAd(string adUnitId)
+		{
+			this.adUnitId = adUnitId;
+		}
 
 		public void LoadAd(AdRequest request)
 		{
@@ -84,6 +90,12 @@ namespace GoogleMobileAds.Api
 			loaded = false;
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
+		}
+
+		public void Destroy()
+		{
+			loaded = false;
+			Debug.Log("Interstitial " + adUnitId + " removed");
 		}
 	}
 

@@ -517,7 +517,9 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
-		public static bool touchSupported => touch.HasValue;
+		// stand-in only: the device is a phone, which takes touches, with a finger on it only when the host feeds one
+		public static bool touchSupported => true;
+		public static int touchCount => touch.HasValue ? 1 : 0;
 		public static Touch GetTouch(int index) => touch.Value;
 
 		// stand-in only: the host feeds the input of the next frame

@@ -71,6 +71,7 @@ public class JobTests
 			Assert.Equal("HeroSkins_" + skin, h.heroSkins[3].name);
 		}
 		Assert.Equal("HeroSkins_1", game.Hero);
+		Assert.DoesNotContain("Exception", game.Printed);
 		game.Restart();
 		Assert.Equal("HeroSkins_1", game.Hero);
 	}
@@ -188,6 +189,9 @@ public class JobTests
 			}
 			Assert.Equal(!removed, game.Printed.Contains("Banner YOUR_BANNER_AD_UNIT_ID shown"));
 			Assert.Equal(!removed, game.Printed.Contains("HandleInterstitialOpened"));
+			// each Play replaces the interstitial, and none is loaded while ads are removed
+			int Count(string text) => game.Printed.Split(text).Length - 1;
+			Assert.Equal(removed ? 0 : 1, Count("HandleInterstitialLoaded") - Count("Interstitial YOUR_INTERSTITIAL_AD_UNIT_ID removed"));
 		}
 	}
 
