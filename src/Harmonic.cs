@@ -785,7 +785,7 @@ public class Harmonic: MonoBehaviour
             }
 		} else {
 			if (!dieMode) {
-				if (Bambarda (sectors [0].transform) || Bambarda (sectors [1].transform) || Bambarda (sectors [2].transform) || Bambarda (sectors [3].transform)) {//HeroDeed!!!!
+				if (HeroInSector (sectors [0].transform) || HeroInSector (sectors [1].transform) || HeroInSector (sectors [2].transform) || HeroInSector (sectors [3].transform)) {//HeroDeed!!!!
 					dieMode = true;
 					scoreText.GetComponent<AudioSource> ().PlayOneShot (dieAudio);
 					shape.GetComponent<Animator> ().enabled = false;
@@ -793,13 +793,13 @@ public class Harmonic: MonoBehaviour
 			} else {
 				if (hero.transform.localPosition.y > -9f) {
 					time += Time.deltaTime;
-					if (Bambarda (sectors [0].transform)) {
+					if (HeroInSector (sectors [0].transform)) {
 						AngelTarget (sectors [0].transform);
-					} else if (Bambarda (sectors [1].transform)) {
+					} else if (HeroInSector (sectors [1].transform)) {
 						AngelTarget (sectors [1].transform);
-					} else if (Bambarda (sectors [2].transform)) {
+					} else if (HeroInSector (sectors [2].transform)) {
 						AngelTarget (sectors [2].transform);
-					} else if (Bambarda (sectors [3].transform)) {
+					} else if (HeroInSector (sectors [3].transform)) {
 						AngelTarget (sectors [3].transform);
 					}
 					hero.transform.localPosition = new Vector2 (0f, Mathf.Clamp ((-1.6765f - g * time * time / 2f), -9f, -1.6765f));
@@ -1613,22 +1613,22 @@ public class Harmonic: MonoBehaviour
 	}
 
 
-	public bool Bambarda (Transform sector)
+	public bool HeroInSector (Transform sector)
 	{
-		float rA = 0;
-		float sA = 0;
-		bool bam = false;
+		float halfAngle = 0;
+		float heroAngle = 0;
+		bool hit = false;
 
 		if (sector.localScale.x >= 0.16f) {
-			rA = 45f - (-57.0714f * Mathf.Sin (sector.localScale.x) - 7.13939f * Mathf.Cos (sector.localScale.x) + 52.0612f);//Измерения размеров(локального)  перекрытия стрелки с сектором
-			sA = ReAngel(heroPerant.eulerAngles.z - shape.eulerAngles.z);
-			if (sA > sector.localEulerAngles.z - rA && sA <= sector.localEulerAngles.z || sA < sector.localEulerAngles.z + rA && sA > sector.localEulerAngles.z || sector.localEulerAngles.z == 0 && sA > 360f - rA && sA < 360f) {
-				bam = true;
+			halfAngle = 45f - (-57.0714f * Mathf.Sin (sector.localScale.x) - 7.13939f * Mathf.Cos (sector.localScale.x) + 52.0612f);//Измерения размеров(локального)  перекрытия стрелки с сектором
+			heroAngle = ReAngel(heroPerant.eulerAngles.z - shape.eulerAngles.z);
+			if (heroAngle > sector.localEulerAngles.z - halfAngle && heroAngle <= sector.localEulerAngles.z || heroAngle < sector.localEulerAngles.z + halfAngle && heroAngle > sector.localEulerAngles.z || sector.localEulerAngles.z == 0 && heroAngle > 360f - halfAngle && heroAngle < 360f) {
+				hit = true;
 			} else {
-				bam = false;
+				hit = false;
 			}
 		}
-		return bam;
+		return hit;
 
 	}
 

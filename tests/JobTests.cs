@@ -38,7 +38,7 @@ public class JobTests
 		Assert.Contains("local player " + h.best, game.Printed);
 
 		Assert.True(game.RunUntil(() => h.dieMode));
-		Assert.Contains(h.sectors, s => h.Bambarda(s.transform));
+		Assert.Contains(h.sectors, s => h.HeroInSector(s.transform));
 		int score = h.score;
 		game.Key(KeyCode.W);
 		Assert.True(h.dieMode);

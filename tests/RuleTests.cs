@@ -25,15 +25,15 @@ public class RuleTests
 		Transform sector = h.sectors[0].transform;
 		h.heroPerant.eulerAngles = new Vector3(0, 0, 350);
 		sector.localScale = new Vector3(0.1f, 1, 1);
-		Assert.False(h.Bambarda(sector));
+		Assert.False(h.HeroInSector(sector));
 		sector.localScale = Vector3.one;
 		foreach ((float angle, bool hit) in new[] { (350f, true), (0f, true), (40f, true), (50f, false), (310f, false), (180f, false) }) {
 			h.heroPerant.eulerAngles = new Vector3(0, 0, angle);
-			Assert.Equal(hit, h.Bambarda(sector));
+			Assert.Equal(hit, h.HeroInSector(sector));
 		}
 		h.sectors[1].transform.localScale = Vector3.one;
 		h.heroPerant.eulerAngles = new Vector3(0, 0, 130);
-		Assert.True(h.Bambarda(h.sectors[1].transform));
+		Assert.True(h.HeroInSector(h.sectors[1].transform));
 	}
 
 	[Fact]
