@@ -887,7 +887,7 @@ public class Harmonic: MonoBehaviour
 		if (!dieMode) {
 			if (play) {
 				ScoreCounter ();
-				Mah ();
+				UpdateSectors ();
 				speed = Mathf.Clamp (speed += 0.45f * move, -3.6f, 3.6f);
 				bbPerant.localEulerAngles = new Vector3(0, 0, -speed * 7.5f);
 			}
@@ -997,10 +997,10 @@ public class Harmonic: MonoBehaviour
 
 
 
-	void Mah ()
+	void UpdateSectors ()
 	{
 		speedGame = 0.005f * k;
-		bool b = false;
+		bool reactivated = false;
         if (play) {
             k = Mathf.Clamp(k + 0.05f * Time.fixedDeltaTime, 1, 5);
         } else {
@@ -1021,9 +1021,9 @@ public class Harmonic: MonoBehaviour
             {
                 if (warnSectors[i].GetComponent<SpriteRenderer>().color.a == 1)
                 {
-                    if (!b) {
+                    if (!reactivated) {
                         ReActivator(warnSectors, sectors);
-                        b = true;
+                        reactivated = true;
                     }
                 }
             }
@@ -1046,25 +1046,25 @@ public class Harmonic: MonoBehaviour
         }
 	}
 
-	void ReActivator(GameObject[] array, GameObject[] array2){
+	void ReActivator(GameObject[] warnArray, GameObject[] sectorArray){
 		List<GameObject> activatList = new List<GameObject> ();
-		for (int i = 0; i < array.Length; i++) {
-			if (array [i].GetComponent<SpriteRenderer>().color.a == 0) {
-				if (array2 [i].transform.localScale.x == 0) {
-					activatList.Add (array [i]);
+		for (int i = 0; i < warnArray.Length; i++) {
+			if (warnArray [i].GetComponent<SpriteRenderer>().color.a == 0) {
+				if (sectorArray [i].transform.localScale.x == 0) {
+					activatList.Add (warnArray [i]);
 				}
 			}
 		}
 
-		for (int i = 0; i < array.Length; i++) {
+		for (int i = 0; i < warnArray.Length; i++) {
 			for (int j = 0; j < activatList.Count; j++) {
-				if (array [i] != activatList [j]) {
-					array [i].GetComponent<SpriteRenderer> ().color = new Color(array [i].GetComponent<SpriteRenderer> ().color.r, array [i].GetComponent<SpriteRenderer> ().color.g, array [i].GetComponent<SpriteRenderer> ().color.b, 0);;
+				if (warnArray [i] != activatList [j]) {
+					warnArray [i].GetComponent<SpriteRenderer> ().color = new Color(warnArray [i].GetComponent<SpriteRenderer> ().color.r, warnArray [i].GetComponent<SpriteRenderer> ().color.g, warnArray [i].GetComponent<SpriteRenderer> ().color.b, 0);;
 				}
 			}
 		}
 
-		if (array.Length - activatList.Count >= 2) {
+		if (warnArray.Length - activatList.Count >= 2) {
 			int ind = 0;
 			ind = Random.Range (0, activatList.Count);
 			activatList [ind].GetComponent<SpriteRenderer> ().color = new Color(activatList [ind].GetComponent<SpriteRenderer> ().color.r, activatList [ind].GetComponent<SpriteRenderer> ().color.g, activatList [ind].GetComponent<SpriteRenderer> ().color.b, 0.01f);
