@@ -435,8 +435,8 @@ public class Harmonic: MonoBehaviour
 		
 		shape.GetComponent<Animator> ().enabled = false;
 
-		int indZero = Random.Range(0, warnSectors.Length);
-		warnSectors [indZero].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [indZero].GetComponent<SpriteRenderer> ().color.r, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.g, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.b, 0.005f);
+		int firstWarn = Random.Range(0, warnSectors.Length);
+		warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color.r, warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color.g, warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color.b, 0.005f);
 
 		speed = -3.6f;
 
@@ -666,8 +666,8 @@ public class Harmonic: MonoBehaviour
 			skinPay = PlayerPrefs.GetString ("skinPay");
 		}
 
-		int tube = heroSkins.Count - PlayerPrefs.GetInt ("skinChange");
-		for(int i = 0; i < tube + 3; i++) {
+		int shift = heroSkins.Count - PlayerPrefs.GetInt ("skinChange");
+		for(int i = 0; i < shift + 3; i++) {
 			heroSkins.Insert(0, heroSkins[heroSkins.Count - 1]);
 			heroSkins.RemoveAt(heroSkins.Count - 1);
 		}
@@ -902,8 +902,8 @@ public class Harmonic: MonoBehaviour
 					warnSectors [i].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [i].GetComponent<SpriteRenderer> ().color.r, warnSectors [i].GetComponent<SpriteRenderer> ().color.g, warnSectors [i].GetComponent<SpriteRenderer> ().color.b, 0);
 				}
 
-				int indZero = Random.Range(0, warnSectors.Length);
-				warnSectors [indZero].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [indZero].GetComponent<SpriteRenderer> ().color.r, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.g, warnSectors [indZero].GetComponent<SpriteRenderer> ().color.b, 0.005f);
+				int firstWarn = Random.Range(0, warnSectors.Length);
+				warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color = new Color(warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color.r, warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color.g, warnSectors [firstWarn].GetComponent<SpriteRenderer> ().color.b, 0.005f);
 				coin.localPosition = new Vector2 (0, 20);
 				coin.GetComponent<Animator> ().SetBool ("Anim", false);
 				coinActiv = false;
@@ -1065,23 +1065,20 @@ public class Harmonic: MonoBehaviour
 		}
 
 		if (warnArray.Length - activatList.Count >= 2) {
-			int ind = 0;
-			ind = Random.Range (0, activatList.Count);
+			int ind = Random.Range (0, activatList.Count);
 			activatList [ind].GetComponent<SpriteRenderer> ().color = new Color(activatList [ind].GetComponent<SpriteRenderer> ().color.r, activatList [ind].GetComponent<SpriteRenderer> ().color.g, activatList [ind].GetComponent<SpriteRenderer> ().color.b, 0.01f);
 			if (!coinActiv) {
 				Coin (activatList [ind].transform);
 			}
 		} else {
 			if (Random.value > 0.75f) {
-				int ind = 0;
-				ind = Random.Range (0, activatList.Count);
+				int ind = Random.Range (0, activatList.Count);
 				activatList [ind].GetComponent<SpriteRenderer> ().color = new Color(activatList [ind].GetComponent<SpriteRenderer> ().color.r, activatList [ind].GetComponent<SpriteRenderer> ().color.g, activatList [ind].GetComponent<SpriteRenderer> ().color.b, 0.01f);
 				if (!coinActiv) {
 					Coin (activatList [ind].transform);
 				}
 			} else {
-				int ind = 0;
-				ind = Random.Range (0, activatList.Count);
+				int ind = Random.Range (0, activatList.Count);
 				activatList [ind].GetComponent<SpriteRenderer> ().color = new Color(activatList [ind].GetComponent<SpriteRenderer> ().color.r, activatList [ind].GetComponent<SpriteRenderer> ().color.g, activatList [ind].GetComponent<SpriteRenderer> ().color.b, 0.01f);
 				if (!coinActiv) {
 					Coin (activatList [ind].transform);
@@ -1094,10 +1091,10 @@ public class Harmonic: MonoBehaviour
 	}
 
 	public void Coin(Transform sector){
-		float inter = Random.Range (sector.localEulerAngles.z - 40, sector.localEulerAngles.z + 40);
-		float radi = 1.6765f;
+		float angle = Random.Range (sector.localEulerAngles.z - 40, sector.localEulerAngles.z + 40);
+		float radius = 1.6765f;
 
-		coin.transform.localPosition = new Vector2 (Mathf.Sin (inter * Mathf.Deg2Rad) * radi, -Mathf.Cos (inter * Mathf.Deg2Rad) * radi);
+		coin.transform.localPosition = new Vector2 (Mathf.Sin (angle * Mathf.Deg2Rad) * radius, -Mathf.Cos (angle * Mathf.Deg2Rad) * radius);
 		coinActiv = true;
 		coin.GetComponent<Animator>().SetBool("Anim", true);
 	}
@@ -1634,32 +1631,31 @@ public class Harmonic: MonoBehaviour
 
 	public void AngelTarget (Transform sector)
 	{
-		float TA = 0;
-		TA = sector.localEulerAngles.z + shape.eulerAngles.z;
-		while (TA > 360) {
-			TA -= 360;
+		float targetAngle = sector.localEulerAngles.z + shape.eulerAngles.z;
+		while (targetAngle > 360) {
+			targetAngle -= 360;
 		}
 
-		if (TA < 270 && TA > 90) {
-			heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, TA), 0.075f);
+		if (targetAngle < 270 && targetAngle > 90) {
+			heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, targetAngle), 0.075f);
 		} else {
-			if (heroPerant.eulerAngles.z > 180 && TA < 180) {
-				heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, 360 + TA), 0.075f);
-			} else if (heroPerant.eulerAngles.z < 180 && TA > 180) {
-				heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, TA - 360), 0.075f);
+			if (heroPerant.eulerAngles.z > 180 && targetAngle < 180) {
+				heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, 360 + targetAngle), 0.075f);
+			} else if (heroPerant.eulerAngles.z < 180 && targetAngle > 180) {
+				heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, targetAngle - 360), 0.075f);
 			} else {
-				heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, TA), 0.075f);
+				heroPerant.eulerAngles = Vector3.Lerp (heroPerant.eulerAngles, new Vector3 (0, 0, targetAngle), 0.075f);
 			}
 		}
 		return;
 	}
 
-	public float ReAngel (float ag)
+	public float ReAngel (float angle)
 	{
-		if (ag < 0) {
-			return 360 + ag;
+		if (angle < 0) {
+			return 360 + angle;
 		} else {
-			return ag;
+			return angle;
 		}
 	}
 
